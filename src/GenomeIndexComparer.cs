@@ -1,0 +1,1 @@
+using System;using System.Collections.Generic;using System.Text;namespace Genomes{public class GenomeIndexComparer:IComparer<Genome>{public int Compare(Genome left,Genome right){return left.Index-right.Index;}}}
