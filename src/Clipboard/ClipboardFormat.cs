@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-namespace Clipboard
+namespace b
 {
     public sealed class ClipboardFormat
     {
@@ -166,7 +166,7 @@ namespace Clipboard
             get
             {
                 // This checks for the plain text format only.
-                if (dataObject.GetDataPresent(DataFormats.Text))
+                if (dataObject != null && dataObject.GetDataPresent(DataFormats.Text))
                 {
                     hasTextValue = true;
 
