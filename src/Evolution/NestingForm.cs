@@ -618,7 +618,7 @@ namespace Evolution
                     b.ClipboardFormat fm = new ClipboardFormat();
                     // The clipboard must first match a recognised format. Only then are the pieces
                     // read.
-                    if (fm.Is_ClpBrd_STATUS_ALL && this.Set_Data_Second1())
+                    if (fm.IsStructured && this.Set_Data_Second1())
                     {
                         return 1;
                     }
@@ -626,7 +626,7 @@ namespace Evolution
 
                 case 1:
                     b.ClipboardFormat fs = new ClipboardFormat();
-                    if (fs.Is_ClpBrd_STATUS_MATERIAL && this.Set_Data_Second2())
+                    if (fs.IsValid && this.Set_Data_Second2())
                     {
                         Set_Board_State();
 
@@ -1129,7 +1129,7 @@ namespace Evolution
             // Labeled input has label, length and count per line. Plain input has length and
             // count. Tab, semicolon and colon all separate cells. A line with too few cells or a
             // non-number throws.
-            if (format.Is_ClpBrd_STATUS_LABELED)
+            if (format.IsTripleList)
             {
                 for (int n = 0; n < lines.Length; n++)
                 {
@@ -1144,7 +1144,7 @@ namespace Evolution
                 }
             }
 
-            if (format.Is_ClpBrd_STATUS_PLAIN)
+            if (format.IsPairList)
             {
                 for (int n = 0; n < lines.Length; n++)
                 {
@@ -1787,7 +1787,7 @@ namespace Evolution
 
             // The best unused amount of this step is kept with the current individual, for use
             // when the population evolves.
-            population[pce_state_index].BestLengths.Add(best_length);
+            population[pce_state_index].Values.Add(best_length);
 
             // Each finished step shrinks the number of groups searched together by
             // num_for_tri_heavy, never below 1. For example, 23 groups with a step of 5 give 18,
