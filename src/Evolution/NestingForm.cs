@@ -1781,9 +1781,9 @@ namespace Evolution
 
             threshold_retried = false;
 
-            // result_ready becomes true only when the built sequence is new to the table.
-            // Show_Result_List redraws only then.
-            result_ready = mt_result_table.AddIfNew(this.Build_Sequence());
+            // result_ready becomes true only when the built sequence is new to the table, and
+            // stays so until Show_Result_List has redrawn it.
+            result_ready |= mt_result_table.AddIfNew(this.Build_Sequence());
 
             // The best unused amount of this step is kept with the current individual, for use
             // when the population evolves.
