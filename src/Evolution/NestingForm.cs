@@ -1887,18 +1887,27 @@ namespace Evolution
 
         private void MainForm_FormClosed(object sender, FormClosedEventArgs e)
         {
-            // Other boxes persist through their data bindings. These values are also written back
-            // explicitly before saving.
+            // Every saved box is written back explicitly before saving, bound or not, since a
+            // setting left unassigned may be saved empty.
             Settings.Default.cutloss = TextBox_cutloss.Text;
             Settings.Default.rough = checkBox_Rough.Checked;
             Settings.Default.Border_Avg_Multiple = textBox_BorderAvgMultiple.Text;
             Settings.Default.wild_num = textBox_WildNum.Text;
+            Settings.Default.GenObjCount = textBox_ind_num.Text;
+            Settings.Default.GenDepth = textBox_GenDepth.Text;
+            Settings.Default.ReleaseNum = textBox_Release_Num.Text;
             Settings.Default.size = this.Size;
             Settings.Default.Save();
         }
 
         private void WebLink_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
+            // Mono cannot shell-open a URL on Unix, so there the desktop's opener is handed it.
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                System.Diagnostics.Process.Start("xdg-open", e.Link.LinkData.ToString());
+                return;
+            }
             System.Diagnostics.Process.Start(e.Link.LinkData.ToString());
         }
     }
