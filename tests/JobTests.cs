@@ -171,5 +171,62 @@ namespace Blizzard.Tests
                 Assert.Equal(" 現在の解は、" + Get<int>(form, "cut_num") + "本使用しています。", Text(form, "RitchTextBox_Clipboad"));
             }
         }
+
+        [Fact]
+        public void SettingsAreSavedOnCloseAndShownAfterARestart()
+        {
+            // A first start: the settings that this test run saved before are removed.
+            string local = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+            foreach (string saved in Directory.GetDirectories(local).SelectMany(company => Directory.GetDirectories(company, "Blizzard.Tests*")))
+            {
+                Directory.Delete(saved, true);
+            }
+            Settings.Default.Reload();
+            string[] boxes = { "TextBox_cutloss", "textBox_GenDepth", "textBox_ind_num", "textBox_BorderAvgMultiple", "textBox_Release_Num", "textBox_WildNum" };
+            string[] shown;
+            using (NestingForm form = Open())
+            {
+                Set(form, "TextBox_cutloss", "3");
+                Set(form, "textBox_WildNum", "1.2");
+                Get<CheckBox>(form, "checkBox_Rough").Checked = false;
+                form.Size = new Size(800, 560);
+                form.Location = new Point(40, 50);
+                shown = boxes.Select(box => Text(form, box)).ToArray();
+                form.Close();
+            }
+
+            Settings.Default.Reload();
+            using (NestingForm form = Open())
+            {
+                Assert.Equal(shown, boxes.Select(box => Text(form, box)));
+                Assert.False(Get<CheckBox>(form, "checkBox_Rough").Checked);
+                Assert.Equal(new Size(800, 560), form.Size);
+                Assert.Equal(new Point(40, 50), form.Location);
+                Assert.True(Nest(form, Pieces, Stock));
+                Assert.Equal(Resources2.GetAnswer, Text(form, "label_Message"));
+            }
+            Settings.Default.Reset();
+        }
+
+        [Fact]
+        public void TheWebLinkGoesToTheDesktopsOpener()
+        {
+            string bin = Path.Combine(Path.GetTempPath(), "blizzard-opener");
+            string opened = Path.Combine(bin, "opened");
+            Directory.CreateDirectory(bin);
+            File.Delete(opened);
+            File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\necho \"$1\" > " + opened + "\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(bin, "xdg-open")).WaitForExit();
+            Environment.SetEnvironmentVariable("PATH", bin + ":" + Environment.GetEnvironmentVariable("PATH"));
+            using (NestingForm form = Open())
+            {
+                LinkLabel link = Get<LinkLabel>(form, "WebLink");
+                Call(form, "WebLink_LinkClicked", link, new LinkLabelLinkClickedEventArgs(link.Links[0]));
+                Assert.True(Pump(5, () => File.Exists(opened)));
+                Pump(0.5);
+                Assert.Equal("http://nesting.example/index.html\n", File.ReadAllText(opened));
+                Assert.True(form.Visible);
+            }
+        }
     }
 }
