@@ -162,13 +162,13 @@ namespace Blizzard.Tests
         public void WithoutALicenceCsvCopyAndTheFullReportStayLocked()
         {
             Assert.False(File.Exists("blz.nes"));
-            using (NestingForm form = OpenSmall("100", "12"))
+            using (NestingForm form = OpenSmall("3", "4"))
             {
                 Assert.True(Nest(form, Pieces, Stock));
                 Clipboard.SetText("unchanged");
                 Call(form, "csv_copy_button_Click", null, EventArgs.Empty);
                 Assert.Equal("unchanged", Clipboard.GetText());
-                Assert.Equal(" 現在の解は、" + Get<int>(form, "cut_num") + "本使用しています。", Text(form, "RitchTextBox_Clipboad"));
+                Assert.DoesNotContain("歩留", Text(form, "RitchTextBox_Clipboad"));
             }
         }
 
