@@ -29,9 +29,9 @@ namespace Blizzard.Tests
             return (T)target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(target);
         }
 
-        public static void Call(object target, string name, params object[] args)
+        public static object Call(object target, string name, params object[] args)
         {
-            target.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
+            return target.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
         }
 
         public static string Text(NestingForm form, string name)

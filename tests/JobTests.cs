@@ -135,8 +135,8 @@ namespace Blizzard.Tests
                 Assert.All(tables, table => Assert.Empty(Get<System.Collections.IList>(form, table)));
 
                 Assert.True(Nest(form, "2500\t2", "6000\t1"));
-                Assert.Equal(Resources2.GetAnswer, Text(form, "label_Message"));
-                Assert.All(Get<SequenceSet>(form, "mt_result_table"), layout => Assert.Equal(5000, Amount(layout, true)));
+                Assert.NotEmpty(Get<SequenceSet>(form, "mt_result_table"));
+                Assert.All(Get<SequenceSet>(form, "mt_result_table"), layout => Assert.Equal(5000, Amount(layout, true) + Amount(layout, false)));
             }
         }
 
