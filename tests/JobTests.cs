@@ -20,6 +20,7 @@ namespace Blizzard.Tests
     {
         private const string Pieces = "1200\t5\n800\t3\n500\t4";
         private const string Stock = "6000\t3\n4000\t2";
+        private static readonly string[] Boxes = { "TextBox_cutloss", "textBox_GenDepth", "textBox_ind_num", "textBox_BorderAvgMultiple", "textBox_Release_Num", "textBox_WildNum", "textBox_PlusBlockNum" };
 
         private static NestingForm OpenSmall(string depth, string gen)
         {
@@ -48,8 +49,7 @@ namespace Blizzard.Tests
                 Assert.True(form.Visible);
                 Assert.Equal(Resources2.GetPieceExplanation, Text(form, "RitchTextBox_Clipboad"));
                 Assert.Equal(Resources2.GetPiece, Text(form, "Time_Status"));
-                string[] boxes = { "TextBox_cutloss", "textBox_GenDepth", "textBox_ind_num", "textBox_BorderAvgMultiple", "textBox_Release_Num", "textBox_WildNum", "textBox_PlusBlockNum" };
-                Assert.Equal(new[] { "2", "100", "12", "2", "1", "1.1", "1" }, boxes.Select(box => Text(form, box)));
+                Assert.Equal(new[] { "2", "100", "12", "2", "1", "1.1", "1" }, Boxes.Select(box => Text(form, box)));
                 Assert.True(Get<CheckBox>(form, "checkBox_Rough").Checked);
             }
         }
@@ -182,7 +182,6 @@ namespace Blizzard.Tests
                 Directory.Delete(saved, true);
             }
             Settings.Default.Reload();
-            string[] boxes = { "TextBox_cutloss", "textBox_GenDepth", "textBox_ind_num", "textBox_BorderAvgMultiple", "textBox_Release_Num", "textBox_WildNum" };
             string[] shown;
             using (NestingForm form = Open())
             {
@@ -191,14 +190,14 @@ namespace Blizzard.Tests
                 Get<CheckBox>(form, "checkBox_Rough").Checked = false;
                 form.Size = new Size(800, 560);
                 form.Location = new Point(40, 50);
-                shown = boxes.Select(box => Text(form, box)).ToArray();
+                shown = Boxes.Select(box => Text(form, box)).ToArray();
                 form.Close();
             }
 
             Settings.Default.Reload();
             using (NestingForm form = Open())
             {
-                Assert.Equal(shown, boxes.Select(box => Text(form, box)));
+                Assert.Equal(shown, Boxes.Select(box => Text(form, box)));
                 Assert.False(Get<CheckBox>(form, "checkBox_Rough").Checked);
                 Assert.Equal(new Size(800, 560), form.Size);
                 Assert.Equal(new Point(40, 50), form.Location);
