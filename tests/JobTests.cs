@@ -59,8 +59,11 @@ namespace Blizzard.Tests
         {
             using (NestingForm form = Open())
             {
-                Assert.False(Paste(form, "1200 mm x 5", 1, 0.5));
-                Assert.Equal("1200 mm x 5", Clipboard.GetText());
+                foreach (string text in new[] { "1200 mm x 5", "A\t1200\tx\nB\t800\t3", "Length\tCount\n1200\t5" })
+                {
+                    Assert.False(Paste(form, text, 1, 0.5));
+                    Assert.Equal(text, Clipboard.GetText());
+                }
 
                 Set(form, "TextBox_cutloss", "-1");
                 Assert.False(Paste(form, "A\t1,200\t2\nB:800:3", 1, 0.5));

@@ -38,9 +38,10 @@ namespace b
         {
             get
             {
+                // A pair list must also be all integers, since IsPairList does not parse its fields.
                 if (HasText)
                 {
-                    if (IsTripleList || IsPairList)
+                    if (IsTripleList || IsPairList && AllIntegers)
                     {
                         resultValue = true;
 
@@ -123,6 +124,7 @@ namespace b
                         catch (Exception)
                         {
                             tripleListValue = false;
+                            break;
                         }
                     }
                     else
