@@ -127,16 +127,21 @@ namespace Blizzard.Tests
         [Fact]
         public void RepeatClearsEverythingForASecondRun()
         {
-            using (NestingForm form = OpenSmall("3", "4"))
+            using (NestingForm form = OpenSmall("100000", "4"))
             {
-                Assert.True(Nest(form, Pieces, Stock));
+                // Repeat pressed while a stopped search still runs.
+                Assert.True(Paste(form, Pieces, 1) && Paste(form, Stock, 2));
+                Pump(0.5);
+                Call(form, "button_Break_Click", null, EventArgs.Empty);
                 Call(form, "button_repeat_Click", null, EventArgs.Empty);
+                Assert.False(Get<System.ComponentModel.BackgroundWorker>(form, "backgroundWorker_WorkNest").IsBusy);
                 Assert.Equal(Resources2.GetPieceExplanation, Text(form, "RitchTextBox_Clipboad"));
                 Assert.Equal(Resources2.GetPiece, Text(form, "Time_Status"));
                 Assert.Null(Get<RichTextBox>(form, "RitchTextBox_Clipboad").ContextMenuStrip);
                 string[] tables = { "m_pt_splr", "mt_pce_table", "md_pce_table", "md_pt_splr", "mt_result_table" };
                 Assert.All(tables, table => Assert.Empty(Get<System.Collections.IList>(form, table)));
 
+                Set(form, "textBox_GenDepth", "3");
                 Assert.True(Nest(form, "2500\t2", "6000\t1"));
                 Assert.NotEmpty(Get<SequenceSet>(form, "mt_result_table"));
                 Assert.All(Get<SequenceSet>(form, "mt_result_table"), layout => Assert.Equal(5000, Amount(layout, true) + Amount(layout, false)));

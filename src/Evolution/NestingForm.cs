@@ -1851,7 +1851,13 @@ namespace Evolution
         private void button_repeat_Click(object sender, EventArgs e)
         {
             Clipboard.Clear();
-            // Standby clears all tables and the result list, so the next run starts empty.
+            // Standby clears all tables and the result list, so the next run starts empty. A search
+            // that Stop left running still reads them, so it is cancelled and waited for first.
+            while (backgroundWorker_WorkNest.IsBusy)
+            {
+                backgroundWorker_WorkNest.CancelAsync();
+                Application.DoEvents();
+            }
             backgroundWorker_WorkNest.Dispose();
             Thread.Sleep(10);
             stop_requested = false;
