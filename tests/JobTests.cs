@@ -85,7 +85,16 @@ namespace Blizzard.Tests
         {
             using (NestingForm form = OpenSmall("100", "12"))
             {
-                Assert.True(Nest(form, Pieces, Stock));
+                // A box that holds no number, or a Release below 1, leaves the stock unread.
+                Assert.True(Paste(form, Pieces, 1));
+                foreach (string[] box in new[] { new[] { "textBox_WildNum", "x", "1.1" }, new[] { "textBox_Release_Num", "0", "1" } })
+                {
+                    Set(form, box[0], box[1]);
+                    Assert.False(Paste(form, Stock, 2, 0.5));
+                    Set(form, box[0], box[2]);
+                }
+                Assert.True(Paste(form, Stock, 2) && Finished(form, 60));
+                Assert.Equal(5, Get<System.Collections.IList>(form, "md_pce_table").Count);
                 Label label = Get<Label>(form, "label_Message");
                 Assert.Equal(Resources2.GetAnswer, label.Text);
                 Assert.Equal(Color.Cyan, label.ForeColor);

@@ -1104,11 +1104,18 @@ namespace Evolution
 
         private bool Set_Data_Second2()
         {
-            if (this.Read_Materials())
+            try
             {
-                this.Assign_Species();
+                if (this.Read_Materials())
+                {
+                    this.Assign_Species();
+                }
+                else
+                {
+                    return false;
+                }
             }
-            else
+            catch (FormatException)
             {
                 return false;
             }
@@ -1185,6 +1192,8 @@ namespace Evolution
         /// </summary>
         private bool Read_Materials()
         {
+            // Stock left by a read that a box stopped is dropped, so the next read adds it once.
+            md_pce_table.Clear();
             string text = Clipboard.GetText();
             text = text.Replace(",", null);
             text = text.Trim();
@@ -1212,6 +1221,13 @@ namespace Evolution
             pce_state_index = 0;
             current_age = 0;
 
+            // With no individual, no generation or no group released per step there is no search,
+            // so the form waits until each of these boxes holds 1 or more.
+            if (num_of_pce < 1 || generation_depth < 1 || int.Parse(textBox_Release_Num.Text) < 1)
+            {
+                return false;
+            }
+
             // The border is the average surplus per stock entry, times the multiple from the box,
             // and never below zero. For example, 12000 mm of stock for 10000 mm of pieces over 4
             // entries gives 500. A multiple of 2 makes it 1000. The value is cast to int for the
@@ -1224,7 +1240,8 @@ namespace Evolution
             }
 
             // The population size comes from the Gen box and the wild rate from the Wild_Num box.
-            // Non-numeric input in these boxes throws here.
+            // Non-numeric input in these boxes throws here, and the form waits until it is
+            // corrected.
             population = new Population(md_pce_table.Count, num_of_pce, (int)border, float.Parse(textBox_WildNum.Text));
 
             // If there is no licence file or no machine key, the read still succeeds and
