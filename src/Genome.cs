@@ -25,7 +25,8 @@ return true;}
 /// another token. The search stops once the best remainder is at or below Threshold.
 /// </summary>
 public Tokens.Token[]Search(int usage,int curr,Tokens.Token[]original,Tokens.Token[]best,Tokens.TokenGroupList make){Tokens.Token candidate;int iBg;foreach(Tokens.TokenGroup group in make){if(group.IsSealed||usage<group.Level){}else{if(LastFitness<=Threshold){break;}
-candidate=group.PeekUnused();if(null!=candidate){iBg=usage-group.Level;switch(curr){case 0:if(iBg<make.LastAvailableLevel()){LastFitness=iBg;original[curr]=candidate;original.CopyTo(best,0);if(LastFitness>Threshold){continue;}
+candidate=group.PeekUnused();if(null!=candidate){iBg=usage-group.Level;switch(curr){case 0:if(iBg<make.LastAvailableLevel()){if(LastFitness<=iBg){continue;}
+LastFitness=iBg;original[curr]=candidate;original[curr+1]=null;original.CopyTo(best,0);if(LastFitness>Threshold){continue;}
 return best;}
 original[curr]=candidate;original[curr+1]=null;original[curr].IsUsed=true;Search(iBg,curr+1,original,best,make).CopyTo(best,0);original[curr].IsUsed=false;break;default:if(original[curr-1].Priority>=group.Level){if(iBg<make.LastAvailableLevel()){if(LastFitness<=iBg){continue;}
 LastFitness=iBg;original[curr]=candidate;original[curr+1]=null;original.CopyTo(best,0);if(LastFitness>Threshold){continue;}

@@ -92,6 +92,10 @@ namespace Blizzard.Tests
             Assert.True(genome.Pack(Groups(50, 45, 30, 25)));
             Assert.Equal(new[] { 50, 45 }, genome.Select(token => token.Amount));
 
+            genome = new Genome(100, 0, 0);
+            Assert.True(genome.Pack(Groups(85, 80, 30)));
+            Assert.Equal(new[] { 85 }, genome.Select(token => token.Amount));
+
             Assert.False(new Genome(20, 0, 0).Pack(Groups(50)));
         }
 
