@@ -17,9 +17,10 @@ private void UpdateChampion(){Sort();if(this[0].MinValue<Champion.MinValue){Prom
 if(this[0].MinValue==Champion.MinValue){StagnationCount++;bool found=false;foreach(ValueList previous in ChampionHistory){if(this[0].MatchesAll(previous)){found=true;break;}}
 if(!found&&0<=StagnationCount){PromoteChampion();}}}
 /// <summary>
-/// Genes are copied so that mutating the leader afterwards leaves the champion unchanged.
+/// Genes are copied so that mutating the leader afterwards leaves the champion unchanged, and each
+/// champion is a new list so that the history keeps the earlier ones.
 /// </summary>
-private void PromoteChampion(){StaleCount=0;StagnationCount=0;Champion.Clear();Champion.Values.Clear();foreach(Sample source in this[0]){Sample copy=new Sample();copy.IsActive=source.IsActive;copy.Weight=source.Weight;copy.Rank=source.Rank;Champion.Add(copy);}
+private void PromoteChampion(){StaleCount=0;StagnationCount=0;Champion=new ValueList();foreach(Sample source in this[0]){Sample copy=new Sample();copy.IsActive=source.IsActive;copy.Weight=source.Weight;copy.Rank=source.Rank;Champion.Add(copy);}
 foreach(int value in this[0].Values){Champion.Values.Add(value);}
 ChampionHistory.Add(Champion);Mutate(this[0],15.0f);}
 /// <summary>

@@ -242,6 +242,13 @@ namespace Blizzard.Tests
             Assert.Contains(population.Champion, population.ChampionHistory);
             Assert.DoesNotContain(population.Skip(1), member => population.Champion.MatchesAll(member));
             Assert.All(population, member => Assert.Empty(member.Values));
+
+            // A better champion later joins the history beside the first.
+            population.ForEach(member => member.Values.Add(5));
+            Population.Random = new TenthRandom();
+            population.Evolve();
+            Population.Random = new Random();
+            Assert.Equal(new[] { 10, 5 }, population.ChampionHistory.Select(past => past.MinValue));
         }
 
         [Fact]
