@@ -30,7 +30,7 @@ namespace Evolution
         }
         public int CompareTo(ValueList other)
         {
-            return MinValue - other.MinValue;
+            return MinValue.CompareTo(other.MinValue);
         }
 
         /// <summary>
