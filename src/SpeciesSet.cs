@@ -17,7 +17,7 @@ public SpeciesSet(){}
 private sealed class NonEmptyCounter{public int Total;public NonEmptyCounter(){}
 public void Tally(BlockChain chain){if(0!=chain.Count){Total++;}}}
 private sealed class SpeciesSizeSummer{public int Total;public SpeciesSizeSummer(){}
-public void Accumulate(BlockChain chain){Total+=chain.PendingCount;}}
+public void Accumulate(BlockChain chain){Total+=chain.TotalSize;}}
 private sealed class GenomeAssigner{public Genome Genome;public GenomeAssigner(){}
 public void Apply(BlockChain chain){chain.TryAdd(Genome);}}
 private sealed class SpeciesMatcher{public SpeciesSet.GenomeAssigner Assigner;public bool CanOpenNew;public SpeciesMatcher(){}
