@@ -194,7 +194,7 @@ namespace Blizzard.Tests
         {
             // A first start: the settings that this test run saved before are removed.
             string local = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-            foreach (string saved in Directory.GetDirectories(local).SelectMany(company => Directory.GetDirectories(company, "Blizzard.Tests*")))
+            foreach (string saved in Directory.GetDirectories(local).SelectMany(company => Directory.GetDirectories(company, AppDomain.CurrentDomain.FriendlyName + "*")))
             {
                 Directory.Delete(saved, true);
             }
