@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
-using b;
+using Parsing;
 using Evolution;
 using Genomes;
 using Ranking;

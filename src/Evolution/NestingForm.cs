@@ -8,7 +8,7 @@ using System.Threading;
 using System.IO;
 using System.Media;
 using System.Security.Cryptography;
-using b;
+using Parsing;
 using Hashing;
 using Genomes;
 using Tokens;
@@ -615,7 +615,7 @@ namespace Evolution
                     {
                         return 0;
                     }
-                    b.ClipboardFormat fm = new ClipboardFormat();
+                    ClipboardFormat fm = new ClipboardFormat();
                     // The clipboard must first match a recognised format. Only then are the pieces
                     // read.
                     if (fm.IsStructured && this.Set_Data_Second1())
@@ -625,7 +625,7 @@ namespace Evolution
                     return 0;
 
                 case 1:
-                    b.ClipboardFormat fs = new ClipboardFormat();
+                    ClipboardFormat fs = new ClipboardFormat();
                     if (fs.IsValid && this.Set_Data_Second2())
                     {
                         Set_Board_State();
@@ -1131,7 +1131,7 @@ namespace Evolution
 
             string[] lines = text.Split(new char[] { '\r', '\n' });
 
-            b.ClipboardFormat format = new ClipboardFormat();
+            ClipboardFormat format = new ClipboardFormat();
 
             // Labeled input has label, length and count per line. Plain input has length and
             // count. Tab, semicolon and colon all separate cells. A line with too few cells or a

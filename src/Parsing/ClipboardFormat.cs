@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-namespace b
+namespace Parsing
 {
     public sealed class ClipboardFormat
     {
