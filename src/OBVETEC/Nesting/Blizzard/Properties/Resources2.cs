@@ -21,7 +21,7 @@ namespace OBVETEC.Nesting.Blizzard.Properties {
                 if (object.ReferenceEquals(resourceMan, null)) {
                     // The base name must match the embedded resource name in this assembly, or
                     // every lookup throws MissingManifestResourceException.
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("OBVETEC.Nesting.Blizzard.Properties.0", typeof(Resources2).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("OBVETEC.Nesting.Blizzard.Properties.Resources2", typeof(Resources2).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;
