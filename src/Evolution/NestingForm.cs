@@ -618,7 +618,7 @@ namespace Evolution
                     ClipboardFormat fm = new ClipboardFormat();
                     // The clipboard must first match a recognised format. Only then are the pieces
                     // read.
-                    if (fm.IsStructured && this.Set_Data_Second1())
+                    if (fm.IsStructured && this.Set_Data_Pieces())
                     {
                         return 1;
                     }
@@ -626,7 +626,7 @@ namespace Evolution
 
                 case 1:
                     ClipboardFormat fs = new ClipboardFormat();
-                    if (fs.IsValid && this.Set_Data_Second2())
+                    if (fs.IsValid && this.Set_Data_Materials())
                     {
                         Set_Board_State();
 
@@ -799,7 +799,7 @@ namespace Evolution
                 case 1:
 
                     this.Set_Doing_LabelState_Next();
-                    this.Set_Doing_4State_Next();
+                    this.Set_Doing_ControlState_Next();
 
                     break;
                 case 2:
@@ -969,7 +969,7 @@ namespace Evolution
         /// <summary>
         /// 2回目の計算を開始します
         /// </summary>
-        private void Set_Doing_4State_Next()
+        private void Set_Doing_ControlState_Next()
         {
 
             this.button_repeat.Enabled = false;
@@ -1080,7 +1080,7 @@ namespace Evolution
             RitchTextBox_Clipboad.BackColor = back;
         }
 
-        private bool Set_Data_Second1()
+        private bool Set_Data_Pieces()
         {
             // The kerf goes into Token.Bonus before anything is read. Material reading and both
             // report formats use it later.
@@ -1102,7 +1102,7 @@ namespace Evolution
             return true;
         }
 
-        private bool Set_Data_Second2()
+        private bool Set_Data_Materials()
         {
             try
             {
