@@ -649,7 +649,7 @@ namespace Evolution
                 case 2:
                     // The tick slows to 500 ms while running. Each tick toggles the message
                     // label's Enabled state, so the label blinks.
-                    Timer_main.Interval = 500;
+                    Timer_main.Interval = SlowInterval;
                     this.label_Message.Enabled = !(label_Message.Enabled);
 
                     this.Show_Result_List();
@@ -874,7 +874,7 @@ namespace Evolution
             this.button_repeat.Enabled = false;
 
             this.Timer_main.Enabled = true;
-            Timer_main.Interval = 100;
+            Timer_main.Interval = FastInterval;
 
             this.label_Message.Text = Resources2.NullString;
 
@@ -932,7 +932,7 @@ namespace Evolution
             this.RitchTextBox_Clipboad.Text = sb.ToString();
             FirstPieceText = RitchTextBox_Clipboad.Text;
 
-            this.Timer_main.Interval = 100;
+            this.Timer_main.Interval = FastInterval;
         }
 
         private void Set_Doing_LabelState_Next()

@@ -10,9 +10,9 @@ while(Count!=iT){RemoveAt(0);}
 foreach(ValueList individual in this){individual.Values.Clear();}
 // A copy of the champion gets a 15% mutation. Once this has happened more than twice across calls,
 // every member and the champion get 50%.
-foreach(ValueList individual in this){if(Champion.MatchesAll(individual)&&this[0]!=individual){StaleCount++;if(StaleCount>2){System.Media.SystemSounds.Asterisk.Play();foreach(ValueList other in this){Mutate(other,50.0f);}
-Mutate(Champion,50.0f);StaleCount=0;}else{Mutate(individual,15.0f);}}else if(Random.Next(0,100)<=BaseMutationPercent){Mutate(individual,15.0f);}}
-for(int i=0;i<Count;i++){for(int j=0;j<Count;j++){if(this[i]!=this[j]&&this[i].MatchesAll(this[j])){Mutate(this[j],50.0f);}}}}
+foreach(ValueList individual in this){if(Champion.MatchesAll(individual)&&this[0]!=individual){StaleCount++;if(StaleCount>2){System.Media.SystemSounds.Asterisk.Play();foreach(ValueList other in this){Mutate(other,RestartMutationPercent);}
+Mutate(Champion,RestartMutationPercent);StaleCount=0;}else{Mutate(individual,MutationPercent);}}else if(Random.Next(0,100)<=BaseMutationPercent){Mutate(individual,MutationPercent);}}
+for(int i=0;i<Count;i++){for(int j=0;j<Count;j++){if(this[i]!=this[j]&&this[i].MatchesAll(this[j])){Mutate(this[j],RestartMutationPercent);}}}}
 private void UpdateChampion(){Sort();if(this[0].MinValue<Champion.MinValue){PromoteChampion();}
 if(this[0].MinValue==Champion.MinValue){StagnationCount++;bool found=false;foreach(ValueList previous in ChampionHistory){if(this[0].MatchesAll(previous)){found=true;break;}}
 if(!found&&0<=StagnationCount){PromoteChampion();}}}
@@ -22,7 +22,7 @@ if(!found&&0<=StagnationCount){PromoteChampion();}}}
 /// </summary>
 private void PromoteChampion(){StaleCount=0;StagnationCount=0;Champion=new ValueList();foreach(Sample source in this[0]){Sample copy=new Sample();copy.IsActive=source.IsActive;copy.Weight=source.Weight;copy.Rank=source.Rank;Champion.Add(copy);}
 foreach(int value in this[0].Values){Champion.Values.Add(value);}
-ChampionHistory.Add(Champion);Mutate(this[0],15.0f);}
+ChampionHistory.Add(Champion);Mutate(this[0],MutationPercent);}
 /// <summary>
 /// Each gene changes with chance percent+1 in 100. A changed gene flips, gets a Weight in [0.05,
 /// 1.05), and one time in five also gets a new Rank below MaxGeneValue.
@@ -30,7 +30,7 @@ ChampionHistory.Add(Champion);Mutate(this[0],15.0f);}
 public void Mutate(ValueList target,float percent){foreach(Sample gene in target){if(Random.Next(0,100)<=percent){gene.IsActive=!gene.IsActive;gene.Weight=(float)Random.NextDouble()+MutationStep;if(Random.Next(0,5)<1){gene.Rank=Random.Next(0,MaxGeneValue);}}}
 target.Values.Clear();}
 public void LoadFrom(Genomes.GenomePool pool,int index){int iT=pool.Count;for(int i=0;i<iT;i++){pool[i].IsScaled=this[index][pool[i].Index].IsActive;pool[i].Multiplier=this[index][pool[i].Index].Weight;pool[i].Threshold=this[index][pool[i].Index].Rank;}}
-public Population(int kmin,int jmax,int cmax,float mpr){MaxGeneValue=cmax;InitialScale=mpr;for(int j=0;j<jmax;j++){ValueList individual=new ValueList();for(int i=0;i<kmin;i++){Sample gene=new Sample();gene.Weight=InitialScale;if(Random.Next(0,100)<=2){gene.IsActive=true;gene.Weight=(float)Random.NextDouble()+MutationStep;}else{gene.IsActive=false;}
+public Population(int kmin,int jmax,int cmax,float mpr){MaxGeneValue=cmax;InitialScale=mpr;for(int j=0;j<jmax;j++){ValueList individual=new ValueList();for(int i=0;i<kmin;i++){Sample gene=new Sample();gene.Weight=InitialScale;if(Random.Next(0,100)<=RandomMutationPercent){gene.IsActive=true;gene.Weight=(float)Random.NextDouble()+MutationStep;}else{gene.IsActive=false;}
 gene.Rank=0;individual.Add(gene);}
 Add(individual);}
 {

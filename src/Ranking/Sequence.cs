@@ -34,7 +34,7 @@ private sealed class SignatureBuilder{public Signature Target;public SignatureBu
 public void AddItem(Tokens.Token token){Target.Record(token.Amount,token.Name);}}
 private sealed class SignatureScorer{public int Total;public Signature Node;public SignatureScorer(){}
 public void Accumulate(Tokens.Token token){if(!token.IsUsed){Node.Record(token.Amount,token.Name);Total+=token.Priority;}}}}
-public class Signature:IComparable<Signature>{public int[]Ids=new int[1000];public int[]Counts=new int[1000];public string[]Labels=new string[1000];private const int Capacity=1000;public int Length;public int Span;public int EntryCount;public int Level;public bool IsLinked,IsFinal;public Signature(int length){Length=length;Level=1;}
+public class Signature:IComparable<Signature>{public int[]Ids=new int[Capacity];public int[]Counts=new int[Capacity];public string[]Labels=new string[Capacity];private const int Capacity=1000;public int Length;public int Span;public int EntryCount;public int Level;public bool IsLinked,IsFinal;public Signature(int length){Length=length;Level=1;}
 public void Record(int id,string label){bool found=false;for(int i=0;i<Capacity;i++){if(Ids[i]==id&&Labels[i]==label){Counts[i]++;found=true;break;}}
 if(!found){Ids[EntryCount]=id;Counts[EntryCount]=1;Labels[EntryCount]=label;EntryCount++;}}
 public bool SameAs(Signature other){if(null==other){return false;}
