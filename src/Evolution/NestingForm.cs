@@ -720,9 +720,7 @@ namespace Evolution
 
             // The memory figure is the managed heap size without forcing a collection, shown in
             // units of 10^6 bytes.
-            long ln = GC.GetTotalMemory(false);
-
-            float lQ = ln / 1000000.0F;
+            float lQ = GC.GetTotalMemory(false) / 1000000.0F;
 
             this.paint_payment_sb.Append("Gen= ");
 
@@ -763,7 +761,7 @@ namespace Evolution
                 // is restored and selected so the user can retype it.
                 if (Int32.Parse(TextBox_cutloss.Text) < 0)
                 {
-                    TextBox_cutloss.Text = Settings.Default.cutloss.ToString();
+                    TextBox_cutloss.Text = Settings.Default.cutloss;
                     TextBox_cutloss.Focus();
                     TextBox_cutloss.Select(0, 3);
                     return false;
@@ -771,11 +769,11 @@ namespace Evolution
                 else { return true; }
 
             }
-            catch (System.ArgumentException) { TextBox_cutloss.Text = Settings.Default.cutloss.ToString(); TextBox_cutloss.Focus(); TextBox_cutloss.Select(0, 3); return false; }
+            catch (System.ArgumentException) { TextBox_cutloss.Text = Settings.Default.cutloss; TextBox_cutloss.Focus(); TextBox_cutloss.Select(0, 3); return false; }
             
-            catch (System.FormatException) { TextBox_cutloss.Text = Settings.Default.cutloss.ToString(); TextBox_cutloss.Focus(); TextBox_cutloss.Select(0, 3); return false; }
+            catch (System.FormatException) { TextBox_cutloss.Text = Settings.Default.cutloss; TextBox_cutloss.Focus(); TextBox_cutloss.Select(0, 3); return false; }
             
-            catch (System.OverflowException){ TextBox_cutloss.Text = Settings.Default.cutloss.ToString(); TextBox_cutloss.Focus(); TextBox_cutloss.Select(0, 3); return false; }
+            catch (System.OverflowException){ TextBox_cutloss.Text = Settings.Default.cutloss; TextBox_cutloss.Focus(); TextBox_cutloss.Select(0, 3); return false; }
                
             
         }
@@ -1233,7 +1231,7 @@ namespace Evolution
             // entries gives 500. A multiple of 2 makes it 1000. The value is cast to int for the
             // population.
             double border = (md_pce_table.TotalLength - m_pt_splr.TotalPriority) / md_pce_table.Count;
-            border *= int.Parse(textBox_BorderAvgMultiple.Text.ToString());
+            border *= int.Parse(textBox_BorderAvgMultiple.Text);
             if (border < 0d)
             {
                 border = 0d;
@@ -1317,7 +1315,7 @@ namespace Evolution
             StringBuilder rowBuilder = new StringBuilder();
 
             report.AppendLine();
-            report.AppendLine(this.Text.ToString());
+            report.AppendLine(this.Text);
             report.Append("Generation=");
             report.AppendLine(layout.Priority.ToString());
             report.Append("切代 =");
@@ -1331,19 +1329,17 @@ namespace Evolution
                     report.AppendLine();
                     report.AppendLine("割付不能ピース");
 
-                    Signature p2 = new Signature(Int32.MaxValue);
-                    p2 = part;
-                    for (int nm = 0; nm < p2.EntryCount; nm++)
+                    for (int nm = 0; nm < part.EntryCount; nm++)
                     {
-                        report.Append(p2.Ids[nm].ToString("n0"));
-                        if (p2.Labels[nm].Length != 0)
+                        report.Append(part.Ids[nm].ToString("n0"));
+                        if (part.Labels[nm].Length != 0)
                         {
                             report.Append("(");
-                            report.Append(p2.Labels[nm]);
+                            report.Append(part.Labels[nm]);
                             report.Append(")");
                         }
                         report.Append("x");
-                        report.Append(p2.Counts[nm].ToString("n0"));
+                        report.Append(part.Counts[nm].ToString("n0"));
                         report.AppendLine("本");
                     }
 
@@ -1352,21 +1348,16 @@ namespace Evolution
                 }
             });
 
-            double sukuriyoi = 0;
-
-            int ko = layout.Remainder;
-
             // Yield is Remainder divided by the total stock length, as a percentage capped at 100.
             // Its text is cut to 5 characters, so 87.6543 shows as "87.65".
-            sukuriyoi = (double)ko / md_pce_table.TotalLength;
+            double sukuriyoi = (double)layout.Remainder / md_pce_table.TotalLength;
 
             sukuriyoi = sukuriyoi * 100;
 
             if (sukuriyoi > 100) { sukuriyoi = 100; }
 
             String str2 = Resources2.NullString;
-            int censor = sukuriyoi.ToString().Length;
-            if (5 < censor)
+            if (5 < sukuriyoi.ToString().Length)
             {
                 str2 = sukuriyoi.ToString().Substring(0, 5);
 
@@ -1473,7 +1464,7 @@ namespace Evolution
             StringBuilder table = new StringBuilder();
             int columnCount;
 
-            table.Append(this.Text.ToString());
+            table.Append(this.Text);
             table.Append("Nest=");
             table.AppendLine(layout.Label);
 
@@ -1561,15 +1552,13 @@ namespace Evolution
                     table.AppendLine();
                     table.AppendLine("割付不能ピース");
 
-                    Signature p2 = new Signature(Int32.MaxValue);
-                    p2 = part;
-                    for (int nm = 0; nm < p2.EntryCount; nm++)
+                    for (int nm = 0; nm < part.EntryCount; nm++)
                     {
-                        table.Append(p2.Ids[nm].ToString("n0"));
+                        table.Append(part.Ids[nm].ToString("n0"));
                         table.Append("\t(");
-                        table.Append(p2.Labels[nm]);
+                        table.Append(part.Labels[nm]);
                         table.Append(")\t x \t");
-                        table.Append(p2.Counts[nm].ToString("n0"));
+                        table.Append(part.Counts[nm].ToString("n0"));
                         table.AppendLine("\t本");
                     }
 
@@ -1578,19 +1567,14 @@ namespace Evolution
                 }
             });
 
-            double sukuriyoi = 0;
-
-            int ko = layout.Remainder;
-
-            sukuriyoi = (double)ko / md_pce_table.TotalLength;
+            double sukuriyoi = (double)layout.Remainder / md_pce_table.TotalLength;
 
             sukuriyoi = sukuriyoi * 100;
 
             if (sukuriyoi > 100) { sukuriyoi = 100; }
 
             String str2 = Resources2.NullString;
-            int censor = sukuriyoi.ToString().Length;
-            if (5 < censor)
+            if (5 < sukuriyoi.ToString().Length)
             {
                 str2 = sukuriyoi.ToString().Substring(0, 5);
 

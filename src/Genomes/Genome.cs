@@ -7,7 +7,7 @@ return iBg;}
 /// Gives the room left without the Start branch or scaling: Start 100, span 50 and priorities
 /// totalling 40 give 110.
 /// </summary>
-public int RawFitness(){int iBg=End-TotalPriority;return iBg;}
+public int RawFitness(){return End-TotalPriority;}
 public bool TryAddToken(Tokens.Token token){if(null==token||token.IsUsed){return false;}
 if(token.Priority<=Fitness()){Add(token);token.IsUsed=true;return true;}
 return false;}

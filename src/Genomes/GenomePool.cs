@@ -5,15 +5,14 @@ public int UnlockedCount{get{GenomePool.UnlockedCounter counter=new GenomePool.U
 /// Index continues from the current count, so it matches each genome's position as long as genomes
 /// are only added this way.
 /// </summary>
-public void AddGenomes(int start,int count,int span){int j=Count;int i;for(i=0;i<count;i++){Genome genome=new Genome(start,span,j);Add(genome);j++;}}
+public void AddGenomes(int start,int count,int span){int j=Count;for(int i=0;i<count;i++){Add(new Genome(start,span,j));j++;}}
 /// <summary>
 /// Each genome's tokens are sorted before the pool is ordered by Start.
 /// </summary>
-public void SortAll(){if(null==sortEach){sortEach=SortGenome;}
-ForEach(sortEach);Sort();}
+public void SortAll(){ForEach(SortGenome);Sort();}
 public GenomePool(){}
 private sealed class LengthSummer{public int Total;public LengthSummer(){}
 public void Accumulate(Genome genome){Total+=genome.Start;}}
 private sealed class UnlockedCounter{public int Total;public UnlockedCounter(){}
 public void Tally(Genome genome){if(!genome.IsLocked){Total++;}}}
-private static Action<Genome>sortEach;private static void SortGenome(Genome genome){genome.Sort();}}}
+private static void SortGenome(Genome genome){genome.Sort();}}}

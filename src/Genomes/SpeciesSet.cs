@@ -4,14 +4,14 @@ public int TotalSize{get{SpeciesSet.SpeciesSizeSummer summer=new SpeciesSet.Spec
 /// There is one chain per distinct Start. A chain is opened only when none has that Start as its
 /// Level, and then every chain is offered the genome.
 /// </summary>
-public void Assign(Genome genome){BlockChain firstChain;BlockChain newChain;SpeciesSet.SpeciesMatcher matcher;SpeciesSet.GenomeAssigner assigner=new SpeciesSet.GenomeAssigner();assigner.Genome=genome;if(0==Count){firstChain=new BlockChain(assigner.Genome.Start);Add(firstChain);}else{matcher=new SpeciesSet.SpeciesMatcher();matcher.Assigner=assigner;matcher.CanOpenNew=true;ForEach(matcher.Check);if(matcher.CanOpenNew){newChain=new BlockChain(assigner.Genome.Start);Add(newChain);}}
+public void Assign(Genome genome){SpeciesSet.SpeciesMatcher matcher;SpeciesSet.GenomeAssigner assigner=new SpeciesSet.GenomeAssigner();assigner.Genome=genome;if(0==Count){Add(new BlockChain(assigner.Genome.Start));}else{matcher=new SpeciesSet.SpeciesMatcher();matcher.Assigner=assigner;matcher.CanOpenNew=true;ForEach(matcher.Check);if(matcher.CanOpenNew){Add(new BlockChain(assigner.Genome.Start));}}
 ForEach(assigner.Apply);}
 /// <summary>
 /// Scale is the first genome's fitness divided by the first open level times its Multiplier, never
 /// below 1. Fitness 120, level 20 and multiplier 2 give 3; multiplier 10 gives 0.6, which is raised
 /// to 1. The pool must not be empty.
 /// </summary>
-public void Evaluate(GenomePool pool,Tokens.TokenGroupList groups,System.ComponentModel.BackgroundWorker worker,System.ComponentModel.DoWorkEventArgs args){int iB1,iB2;SpeciesSet.SpeciesEvaluator evaluator=new SpeciesSet.SpeciesEvaluator();evaluator.Table=groups;evaluator.Worker=worker;evaluator.Args=args;iB1=pool[0].Fitness();iB2=evaluator.Table.FirstAvailableLevel();foreach(Genome genome in pool){genome.Scale=iB1/(float)(iB2*genome.Multiplier);if(genome.Scale<1.0f){genome.Scale=1.0f;}}
+public void Evaluate(GenomePool pool,Tokens.TokenGroupList groups,System.ComponentModel.BackgroundWorker worker,System.ComponentModel.DoWorkEventArgs args){int iB1,iB2;SpeciesSet.SpeciesEvaluator evaluator=new SpeciesSet.SpeciesEvaluator();evaluator.Table=groups;evaluator.Worker=worker;evaluator.Args=args;iB1=pool[0].Fitness();iB2=evaluator.Table.FirstAvailableLevel();foreach(Genome genome in pool){genome.Scale=iB1/(iB2*genome.Multiplier);if(genome.Scale<1.0f){genome.Scale=1.0f;}}
 ForEach(evaluator.Evaluate);}
 public SpeciesSet(){}
 private sealed class NonEmptyCounter{public int Total;public NonEmptyCounter(){}

@@ -111,13 +111,13 @@ namespace Parsing
 
                     // The first field may be any text; the second and third must parse as
                     // integers, e.g. "A;300;2".
-                    if (pairs.Length == 3 && pairs.GetValue(0).ToString().Length > 0 &&
-                        pairs.GetValue(1).ToString().Length > 0 && pairs.GetValue(2).ToString().Length > 0)
+                    if (pairs.Length == 3 && pairs[0].Length > 0 &&
+                        pairs[1].Length > 0 && pairs[2].Length > 0)
                     {
                         try
                         {
-                            int.Parse(pairs.GetValue(1).ToString());
-                            int.Parse(pairs.GetValue(2).ToString());
+                            int.Parse(pairs[1]);
+                            int.Parse(pairs[2]);
 
                             tripleListValue = true;
                         }
@@ -148,7 +148,7 @@ namespace Parsing
                 {
                     var pairs = dataLine.Split(new char[] { '\t', ';', ':' });
 
-                    if (pairs.Length == 2 && pairs.GetValue(0).ToString().Length > 0 && pairs.GetValue(1).ToString().Length > 0)
+                    if (pairs.Length == 2 && pairs[0].Length > 0 && pairs[1].Length > 0)
                     {
                         pairListValue = true;
                     }

@@ -2,7 +2,7 @@ using System;using System.Collections.Generic;using System.Text;namespace Tokens
 /// <summary>
 /// Level 30 with 4 unused tokens gives 120.
 /// </summary>
-public int WeightedCount{get{int weighted=Level*UnusedCount;return weighted;}}
+public int WeightedCount{get{return Level*UnusedCount;}}
 public float Factor{get{return factor;}
 set{factor=value;}}
 public bool TryAdd(Token token){if(null==token){return false;}

@@ -4,8 +4,8 @@ public int WeightedTokenCount{get{TokenGroupList.WeightedTotalSummer summer=new 
 /// A group is appended only when none has this Priority as its Level. The token is then offered to
 /// every group and kept only by the matching one. New groups start sealed.
 /// </summary>
-public void AddToken(Token token){TokenGroup group;TokenGroupList.TokenInserter inserter=new TokenGroupList.TokenInserter();inserter.Token=token;if(null==inserter.Token){return;}
-inserter.CanAppend=true;ForEach(inserter.Check);if(inserter.CanAppend){group=new TokenGroup(inserter.Token.Priority);Add(group);}
+public void AddToken(Token token){TokenGroupList.TokenInserter inserter=new TokenGroupList.TokenInserter();inserter.Token=token;if(null==inserter.Token){return;}
+inserter.CanAppend=true;ForEach(inserter.Check);if(inserter.CanAppend){Add(new TokenGroup(inserter.Token.Priority));}
 ForEach(inserter.Insert);}
 /// <summary>
 /// Returns int.MaxValue when no open group has an unused token, so any remainder counts as below

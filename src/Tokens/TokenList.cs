@@ -10,7 +10,7 @@ public int SumAmount(){TokenList.AmountSummer summer=new TokenList.AmountSummer(
 /// Each of the count tokens is a separate instance, so each carries its own IsUsed and IsReserved
 /// flags.
 /// </summary>
-public void FillWith(int amount,int count,string name){int i;for(i=0;i<count;i++){Token token=new Token(amount,name);Add(token);}}
+public void FillWith(int amount,int count,string name){for(int i=0;i<count;i++){Add(new Token(amount,name));}}
 public TokenList(){}
 private sealed class UnusedCounter{public int Total;public UnusedCounter(){}
 public void Tally(Token token){if(!token.IsUsed){Total++;}}}
