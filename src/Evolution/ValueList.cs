@@ -17,11 +17,11 @@ namespace Evolution
                 // With no values the result is int.MaxValue, so empty lists sort last.
                 minValue = int.MaxValue;
 
-                foreach (int jask in Values)
+                foreach (int value in Values)
                 {
-                    if (jask < minValue)
+                    if (value < minValue)
                     {
-                        minValue = jask;
+                        minValue = value;
                     }
                 }
 

@@ -12,9 +12,9 @@ namespace Genomes
         /// <summary>
         /// Only genomes whose Start equals this level are accepted through TryAdd.
         /// </summary>
-        public BlockChain(int l)
+        public BlockChain(int level)
         {
-            Level = l;
+            Level = level;
         }
 
         /// <summary>
@@ -54,15 +54,15 @@ namespace Genomes
             }
         }
 
-        public bool TryAdd(Genome pro)
+        public bool TryAdd(Genome genome)
         {
-            if (pro == null)
+            if (genome == null)
             {
                 return false;
             }
-            if (pro.Start == Level)
+            if (genome.Start == Level)
             {
-                Add(pro);
+                Add(genome);
 
                 return true;
             }
@@ -74,16 +74,16 @@ namespace Genomes
         /// The chain must not be empty, since the first genome's scaling is copied. On cancel,
         /// genomes locked so far stay locked.
         /// </summary>
-        public void ApplyTemplate(TokenGroupList ti, BackgroundWorker backgroundWorker, DoWorkEventArgs doWorkEventArgs)
+        public void ApplyTemplate(TokenGroupList groups, BackgroundWorker backgroundWorker, DoWorkEventArgs doWorkEventArgs)
         {
             //第一个带的拼接串
             Genome first = new Genome(0, 0, 0);
             first.IsScaled = this[0].IsScaled;
 
             //第i种带， 同第一张重叠的带的个数2 
-            int first_Ssn = 0, first_Ssn_2 = 0, atmp;
+            int first_fitness = 0, first_count = 0, i;
 
-            Token[] ojtemp;
+            Token[] taken;
 
             //第一张带下小产品的个数
             int p_count = 0;
@@ -91,7 +91,7 @@ namespace Genomes
             //是否加入新种类的小产品
             bool is_add = true;
 
-            int psws = 0;
+            int fitness = 0;
 
             foreach (var t in this)
             {
@@ -102,36 +102,36 @@ namespace Genomes
                     return;
                 }
 
-                psws = t.Fitness();
+                fitness = t.Fitness();
 
-                if (psws >= ti.LastAvailableLevel())
+                if (fitness >= groups.LastAvailableLevel())
                 {
                     // A genome with the same fitness as the last packed one reuses its layout: it
                     // takes one token of each matching priority, starting after the tokens that
                     // genome held before packing.
-                    if (first_Ssn == psws)
+                    if (first_fitness == fitness)
                     {
 
                         p_count = first.Count;
 
-                        ojtemp = new Token[p_count];
+                        taken = new Token[p_count];
 
                         is_add = true;
 
-                        for (atmp = first_Ssn_2; atmp < p_count; atmp++)
+                        for (i = first_count; i < p_count; i++)
                         {
 
-                            ojtemp[atmp] = ti.TakeTokenFor(first[atmp].Priority);
+                            taken[i] = groups.TakeTokenFor(first[i].Priority);
 
-                            if (ojtemp[atmp] == null)
+                            if (taken[i] == null)
                             {
                                 is_add = false;
 
                                 // If one priority has no token left, the tokens already taken for
                                 // this genome are unreserved, and it is packed on its own instead.
-                                for (int htyy = first_Ssn_2; htyy < atmp; htyy++)
+                                for (int j = first_count; j < i; j++)
                                 {
-                                    ojtemp[htyy].IsReserved = false;
+                                    taken[j].IsReserved = false;
                                 }
                                 break;
                             }
@@ -139,9 +139,9 @@ namespace Genomes
 
                         if (is_add)
                         {
-                            for (int n = first_Ssn_2; n < p_count; n++)
+                            for (int n = first_count; n < p_count; n++)
                             {
-                                t.TryAddToken(ojtemp[n]);
+                                t.TryAddToken(taken[n]);
                             }
 
                             t.IsLocked = true;
@@ -151,12 +151,12 @@ namespace Genomes
                     }
 
                     first = t;
-                    first_Ssn = psws;
+                    first_fitness = fitness;
                     // The count is saved before Pack so only tokens added by packing are copied to
                     // later genomes.
-                    first_Ssn_2 = t.Count;
+                    first_count = t.Count;
 
-                    if (t.Pack(ti))
+                    if (t.Pack(groups))
                     {
                         t.IsLocked = true;
                     }

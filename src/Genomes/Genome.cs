@@ -1,8 +1,8 @@
-using System;using System.Text;namespace Genomes{public sealed class Genome:Tokens.TokenList,IComparable<Genome>{public bool IsLocked;public int LastFitness;public int Start;public int End;public float Scale;public float Multiplier;public bool IsScaled;public int Threshold,Index;public int Fitness(){int iBg=End-TotalPriority;if(0!=iBg&&iBg<End-Start){return Start-TotalPriority;}
+using System;using System.Text;namespace Genomes{public sealed class Genome:Tokens.TokenList,IComparable<Genome>{public bool IsLocked;public int LastFitness;public int Start;public int End;public float Scale;public float Multiplier;public bool IsScaled;public int Threshold,Index;public int Fitness(){int room=End-TotalPriority;if(0!=room&&room<End-Start){return Start-TotalPriority;}
 // SpeciesSet.Evaluate keeps Scale at 1 or more, so this only shrinks the room left, truncating: 90
 // over 3 gives 30.
-if(IsScaled){iBg=(int)(iBg/Scale);}
-return iBg;}
+if(IsScaled){room=(int)(room/Scale);}
+return room;}
 /// <summary>
 /// Gives the room left without the Start branch or scaling: Start 100, span 50 and priorities
 /// totalling 40 give 110.
@@ -11,11 +11,11 @@ public int RawFitness(){return End-TotalPriority;}
 public bool TryAddToken(Tokens.Token token){if(null==token||token.IsUsed){return false;}
 if(token.Priority<=Fitness()){Add(token);token.IsUsed=true;return true;}
 return false;}
-public bool Pack(Tokens.TokenGroupList groups){int delta;Tokens.Token[]options;Tokens.Token[]scratch;if(null==groups){return false;}
+public bool Pack(Tokens.TokenGroupList groups){int slots;Tokens.Token[]options;Tokens.Token[]scratch;if(null==groups){return false;}
 // There are enough slots for as many pieces of the last open level as fit in End, plus one: End
 // 100 and level 30 give 4. LastFitness is reset because Search treats it as the best remainder so
 // far.
-LastFitness=Fitness();delta=End/groups.LastAvailableLevel()+1;options=new Tokens.Token[delta];scratch=new Tokens.Token[delta];Search(LastFitness,0,scratch,options,groups).CopyTo(options,0);if(null==options[0]){return false;}
+LastFitness=Fitness();slots=End/groups.LastAvailableLevel()+1;options=new Tokens.Token[slots];scratch=new Tokens.Token[slots];Search(LastFitness,0,scratch,options,groups).CopyTo(options,0);if(null==options[0]){return false;}
 for(int i=0,iT=options.Length;i<iT;i++){if(null==options[i]){break;}
 TryAddToken(options[i]);}
 return true;}
@@ -24,16 +24,16 @@ return true;}
 /// tried in one order only. A pick is marked used during the deeper search so that its group yields
 /// another token. The search stops once the best remainder is at or below Threshold.
 /// </summary>
-public Tokens.Token[]Search(int usage,int curr,Tokens.Token[]original,Tokens.Token[]best,Tokens.TokenGroupList make){Tokens.Token candidate;int iBg;foreach(Tokens.TokenGroup group in make){if(group.IsSealed||usage<group.Level){}else{if(LastFitness<=Threshold){break;}
-candidate=group.PeekUnused();if(null!=candidate){iBg=usage-group.Level;switch(curr){case 0:if(iBg<make.LastAvailableLevel()){if(LastFitness<=iBg){continue;}
-LastFitness=iBg;original[curr]=candidate;original[curr+1]=null;original.CopyTo(best,0);if(LastFitness>Threshold){continue;}
+public Tokens.Token[]Search(int room,int depth,Tokens.Token[]picks,Tokens.Token[]best,Tokens.TokenGroupList groups){Tokens.Token candidate;int rest;foreach(Tokens.TokenGroup group in groups){if(group.IsSealed||room<group.Level){}else{if(LastFitness<=Threshold){break;}
+candidate=group.PeekUnused();if(null!=candidate){rest=room-group.Level;switch(depth){case 0:if(rest<groups.LastAvailableLevel()){if(LastFitness<=rest){continue;}
+LastFitness=rest;picks[depth]=candidate;picks[depth+1]=null;picks.CopyTo(best,0);if(LastFitness>Threshold){continue;}
 return best;}
-original[curr]=candidate;original[curr+1]=null;original[curr].IsUsed=true;Search(iBg,curr+1,original,best,make).CopyTo(best,0);original[curr].IsUsed=false;break;default:if(original[curr-1].Priority>=group.Level){if(iBg<make.LastAvailableLevel()){if(LastFitness<=iBg){continue;}
-LastFitness=iBg;original[curr]=candidate;original[curr+1]=null;original.CopyTo(best,0);if(LastFitness>Threshold){continue;}
+picks[depth]=candidate;picks[depth+1]=null;picks[depth].IsUsed=true;Search(rest,depth+1,picks,best,groups).CopyTo(best,0);picks[depth].IsUsed=false;break;default:if(picks[depth-1].Priority>=group.Level){if(rest<groups.LastAvailableLevel()){if(LastFitness<=rest){continue;}
+LastFitness=rest;picks[depth]=candidate;picks[depth+1]=null;picks.CopyTo(best,0);if(LastFitness>Threshold){continue;}
 return best;}
-original[curr]=candidate;original[curr+1]=null;original[curr].IsUsed=true;Search(iBg,curr+1,original,best,make).CopyTo(best,0);original[curr].IsUsed=false;}
+picks[depth]=candidate;picks[depth+1]=null;picks[depth].IsUsed=true;Search(rest,depth+1,picks,best,groups).CopyTo(best,0);picks[depth].IsUsed=false;}
 break;}}}}
-if(null==best[0]){original.CopyTo(best,0);}
+if(null==best[0]){picks.CopyTo(best,0);}
 return best;}
 public int CompareTo(Genome other){if(null==other){return Start;}
 if(Start!=other.Start){return Start-other.Start;}

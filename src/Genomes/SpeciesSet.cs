@@ -11,7 +11,7 @@ ForEach(assigner.Apply);}
 /// below 1. Fitness 120, level 20 and multiplier 2 give 3; multiplier 10 gives 0.6, which is raised
 /// to 1. The pool must not be empty.
 /// </summary>
-public void Evaluate(GenomePool pool,Tokens.TokenGroupList groups,System.ComponentModel.BackgroundWorker worker,System.ComponentModel.DoWorkEventArgs args){int iB1,iB2;SpeciesSet.SpeciesEvaluator evaluator=new SpeciesSet.SpeciesEvaluator();evaluator.Table=groups;evaluator.Worker=worker;evaluator.Args=args;iB1=pool[0].Fitness();iB2=evaluator.Table.FirstAvailableLevel();foreach(Genome genome in pool){genome.Scale=iB1/(iB2*genome.Multiplier);if(genome.Scale<1.0f){genome.Scale=1.0f;}}
+public void Evaluate(GenomePool pool,Tokens.TokenGroupList groups,System.ComponentModel.BackgroundWorker worker,System.ComponentModel.DoWorkEventArgs args){int fitness,level;SpeciesSet.SpeciesEvaluator evaluator=new SpeciesSet.SpeciesEvaluator();evaluator.Table=groups;evaluator.Worker=worker;evaluator.Args=args;fitness=pool[0].Fitness();level=evaluator.Table.FirstAvailableLevel();foreach(Genome genome in pool){genome.Scale=fitness/(level*genome.Multiplier);if(genome.Scale<1.0f){genome.Scale=1.0f;}}
 ForEach(evaluator.Evaluate);}
 public SpeciesSet(){}
 private sealed class NonEmptyCounter{public int Total;public NonEmptyCounter(){}

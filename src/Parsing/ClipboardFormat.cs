@@ -107,17 +107,17 @@ namespace Parsing
                 foreach (string dataLine in textTemp.Split(new char[] { '\r', '\n', ' ' },
                     StringSplitOptions.RemoveEmptyEntries))
                 {
-                    string[] pairs = dataLine.Split(new char[] { '\t', ';', ':' });
+                    string[] cells = dataLine.Split(new char[] { '\t', ';', ':' });
 
                     // The first field may be any text; the second and third must parse as
                     // integers, e.g. "A;300;2".
-                    if (pairs.Length == 3 && pairs[0].Length > 0 &&
-                        pairs[1].Length > 0 && pairs[2].Length > 0)
+                    if (cells.Length == 3 && cells[0].Length > 0 &&
+                        cells[1].Length > 0 && cells[2].Length > 0)
                     {
                         try
                         {
-                            int.Parse(pairs[1]);
-                            int.Parse(pairs[2]);
+                            int.Parse(cells[1]);
+                            int.Parse(cells[2]);
 
                             tripleListValue = true;
                         }

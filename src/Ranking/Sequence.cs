@@ -16,12 +16,12 @@ return true;}
 /// </summary>
 public int CompareTo(Sequence other){if(null==other){return Score;}
 if(Score!=other.Score){return Score-other.Score;}
-int MAX_BG_DEPTH_L=0,MAX_BG_DEPTH_R=0;foreach(Signature node in this){if(MAX_BG_DEPTH_L<node.Span){MAX_BG_DEPTH_L=node.Span;}}
-foreach(Signature node in other){if(MAX_BG_DEPTH_R<node.Span){MAX_BG_DEPTH_R=node.Span;}}
-if(MAX_BG_DEPTH_L!=MAX_BG_DEPTH_R){return MAX_BG_DEPTH_R-MAX_BG_DEPTH_L;}
-{int nBgCntL=0;{int nBgCntR=0;foreach(Signature node in this){if(node.IsLinked){nBgCntL++;}}
-foreach(Signature node in other){if(node.IsLinked){nBgCntR++;}}
-if(nBgCntL!=nBgCntR){return nBgCntR-nBgCntL;}
+int maxSpan=0,otherMaxSpan=0;foreach(Signature node in this){if(maxSpan<node.Span){maxSpan=node.Span;}}
+foreach(Signature node in other){if(otherMaxSpan<node.Span){otherMaxSpan=node.Span;}}
+if(maxSpan!=otherMaxSpan){return otherMaxSpan-maxSpan;}
+{int linked=0;{int otherLinked=0;foreach(Signature node in this){if(node.IsLinked){linked++;}}
+foreach(Signature node in other){if(node.IsLinked){otherLinked++;}}
+if(linked!=otherLinked){return otherLinked-linked;}
 if(other.Priority!=Priority){return other.Priority-Priority;}
 return 0;}}}
 public bool IsLive=true;public Sequence(){}
