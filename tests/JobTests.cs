@@ -70,8 +70,8 @@ namespace Blizzard.Tests
                 Set(form, "TextBox_cutloss", "2");
                 Assert.True(Paste(form, "A\t1,200\t2\nB:800:3", 1));
 
-                Assert.Equal(new[] { "1200A", "1200A", "800B", "800B", "800B" }, Get<TokenList>(form, "m_pt_splr").Select(t => t.Amount + t.Name));
-                Assert.Equal(2, Get<TokenGroupList>(form, "mt_pce_table").Count);
+                Assert.Equal(new[] { "1200A", "1200A", "800B", "800B", "800B" }, Get<TokenList>(form, "piece_list").Select(t => t.Amount + t.Name));
+                Assert.Equal(2, Get<TokenGroupList>(form, "piece_groups").Count);
                 Assert.False(Clipboard.ContainsText());
                 Assert.Equal(Resources2.GetMaterialExplanation, Text(form, "RitchTextBox_Clipboad"));
                 Assert.Equal(Resources2.GetMaterialMessage, Text(form, "Time_Status"));
@@ -94,7 +94,7 @@ namespace Blizzard.Tests
                     Set(form, box[0], box[2]);
                 }
                 Assert.True(Paste(form, Stock, 2) && Finished(form, 60));
-                Assert.Equal(5, Get<System.Collections.IList>(form, "md_pce_table").Count);
+                Assert.Equal(5, Get<System.Collections.IList>(form, "stock_list").Count);
                 Label label = Get<Label>(form, "label_Message");
                 Assert.Equal(Resources2.GetAnswer, label.Text);
                 Assert.Equal(Color.Cyan, label.ForeColor);
@@ -147,7 +147,7 @@ namespace Blizzard.Tests
                 Assert.Equal(Resources2.GetPieceExplanation, Text(form, "RitchTextBox_Clipboad"));
                 Assert.Equal(Resources2.GetPiece, Text(form, "Time_Status"));
                 Assert.Null(Get<RichTextBox>(form, "RitchTextBox_Clipboad").ContextMenuStrip);
-                string[] tables = { "m_pt_splr", "mt_pce_table", "md_pce_table", "md_pt_splr", "mt_result_table" };
+                string[] tables = { "piece_list", "piece_groups", "stock_list", "stock_species", "mt_result_table" };
                 Assert.All(tables, table => Assert.Empty(Get<System.Collections.IList>(form, table)));
 
                 Set(form, "textBox_GenDepth", "3");

@@ -273,7 +273,7 @@ namespace Blizzard.Tests
         {
             using (NestingForm form = Open())
             {
-                GenomePool stock = Get<GenomePool>(form, "md_pce_table");
+                GenomePool stock = Get<GenomePool>(form, "stock_list");
                 stock.AddGenomes(15000, 1, 0);
                 Token.Bonus = 2;
                 Sequence layout = new Sequence { Bar(6000, 1, 1200, 1200), Bar(4000, 2, 1000), Bar(3000, 1203, 500), Bar(2000, 2002) };

@@ -71,16 +71,16 @@ namespace Evolution
         private int first_divided_num;
         private int num_for_tri_heavy;
         private int num_for_tri;
-        private int num_of_pce;
+        private int individual_count;
         private int generation_depth;
-        private int pce_state_index;
+        private int individual_index;
         private int current_age;
-        private TokenList m_pt_splr = new TokenList();
-        private TokenGroupList mt_pce_table = new TokenGroupList();
-        private GenomePool md_pce_table = new GenomePool();
-        private SpeciesSet md_pt_splr = new SpeciesSet();
+        private TokenList piece_list = new TokenList();
+        private TokenGroupList piece_groups = new TokenGroupList();
+        private GenomePool stock_list = new GenomePool();
+        private SpeciesSet stock_species = new SpeciesSet();
         private SequenceSet mt_result_table = new SequenceSet();
-        private SoundPlayer SP = new SoundPlayer(Resources2.StartupStream);
+        private SoundPlayer startup_sound = new SoundPlayer(Resources2.StartupStream);
         private StringHasher hasher = new StringHasher();
         private StringBuilder returning_str = new StringBuilder();
         private byte[] kb = new byte[32];
@@ -91,7 +91,7 @@ namespace Evolution
         private string FirstPatternText = Resources2.NullString;
         private int cut_num = int.MaxValue;
         private bool Is_First_Calc_of_First_DNA = true;
-        private StringBuilder paint_payment_sb = new StringBuilder();
+        private StringBuilder status_sb = new StringBuilder();
         private static GenomeFitnessComparer fitness_comparer = new GenomeFitnessComparer();
         private static GenomeIndexComparer index_comparer = new GenomeIndexComparer();
         private static SequenceWeightComparer weight_comparer = new SequenceWeightComparer();
@@ -663,7 +663,7 @@ namespace Evolution
                     {
                         if (cut_num != Int32.MaxValue)
                         {
-                            this.Each_DNA_CutLoss_Job(" 現在の解は、" + cut_num.ToString() + "本使用しています。");
+                            this.Show_Message(" 現在の解は、" + cut_num.ToString() + "本使用しています。");
 
                         }
                     }
@@ -681,13 +681,13 @@ namespace Evolution
         /// 表示を行うための、実体メソッド
         /// </summary>
         /// <param name="str">非同期処理中に表示したい文字列</param>
-        private void Each_DNA_CutLoss_Job(string str)
+        private void Show_Message(string str)
         {
             // The worker thread may call this, so the call is marshalled to the UI thread through
             // the form's Invoke.
             if (this.InvokeRequired)
             {
-                StatusSetter d = new StatusSetter(Each_DNA_CutLoss_Job);
+                StatusSetter d = new StatusSetter(Show_Message);
                 this.Invoke(d, new object[] { str });
             }
             else
@@ -715,33 +715,33 @@ namespace Evolution
             // of 12 gives 25.
             this.toolStripProgressBar1.Value = current_age * 100 / generation_depth;
 
-            this.paint_payment_sb.Remove(0, this.paint_payment_sb.Length);
+            this.status_sb.Remove(0, this.status_sb.Length);
 
 
             // The memory figure is the managed heap size without forcing a collection, shown in
             // units of 10^6 bytes.
-            float lQ = GC.GetTotalMemory(false) / 1000000.0F;
+            float megabytes = GC.GetTotalMemory(false) / 1000000.0F;
 
-            this.paint_payment_sb.Append("Gen= ");
+            this.status_sb.Append("Gen= ");
 
-            paint_payment_sb.Append(pce_state_index.ToString());
-            paint_payment_sb.Append("/");
-            paint_payment_sb.Append(num_of_pce.ToString());
-            paint_payment_sb.Append(" :Generation= ");
-            paint_payment_sb.Append(current_age.ToString());
-            paint_payment_sb.Append("/");
-            paint_payment_sb.Append(generation_depth.ToString());
+            status_sb.Append(individual_index.ToString());
+            status_sb.Append("/");
+            status_sb.Append(individual_count.ToString());
+            status_sb.Append(" :Generation= ");
+            status_sb.Append(current_age.ToString());
+            status_sb.Append("/");
+            status_sb.Append(generation_depth.ToString());
 
-            paint_payment_sb.Append(" : Result=");
-            paint_payment_sb.Append(this.mt_result_table.Count.ToString());
+            status_sb.Append(" : Result=");
+            status_sb.Append(this.mt_result_table.Count.ToString());
 
-            paint_payment_sb.Append(" : ");
+            status_sb.Append(" : ");
 
-            paint_payment_sb.Append(lQ.ToString("f1"));
+            status_sb.Append(megabytes.ToString("f1"));
 
-            paint_payment_sb.Append(" MByte");
+            status_sb.Append(" MByte");
 
-            this.normal_status.Text = paint_payment_sb.ToString();
+            this.normal_status.Text = status_sb.ToString();
 
 
         }
@@ -829,26 +829,26 @@ namespace Evolution
             // shows the final results.
             if (!stop_requested && current_age < generation_depth)
             {
-                pce_state_index++;
-                if (pce_state_index < num_of_pce)
+                individual_index++;
+                if (individual_index < individual_count)
                 {
                     this.Reset_All_Tokens();
-                    current_group_num = mt_pce_table.Count;
+                    current_group_num = piece_groups.Count;
                     Is_First_Calc_of_First_DNA = true;
                     // Each individual is loaded after a full reset so that it starts from the same
                     // unsealed, unused state.
-                    population.LoadFrom(md_pce_table, pce_state_index);
-                    progressBar_Show();
+                    population.LoadFrom(stock_list, individual_index);
+                    Start_Pass();
                     return;
                 }
-                pce_state_index = 0;
+                individual_index = 0;
                 current_age++;
                 this.Reset_All_Tokens();
-                current_group_num = mt_pce_table.Count;
+                current_group_num = piece_groups.Count;
                 Is_First_Calc_of_First_DNA = true;
                 population.Evolve();
-                population.LoadFrom(md_pce_table, pce_state_index);
-                progressBar_Show();
+                population.LoadFrom(stock_list, individual_index);
+                Start_Pass();
                 return;
             }
             // The final results are flagged so that Show_Result_List redraws them even when no new
@@ -888,10 +888,10 @@ namespace Evolution
 
             elapsed = TimeSpan.Zero;
 
-            this.m_pt_splr.Clear();
-            this.mt_pce_table.Clear();
-            this.md_pce_table.Clear();
-            this.md_pt_splr.Clear();
+            this.piece_list.Clear();
+            this.piece_groups.Clear();
+            this.stock_list.Clear();
+            this.stock_species.Clear();
 
             best_length = Int32.MaxValue;
 
@@ -919,12 +919,12 @@ namespace Evolution
             this.TextBox_cutloss.Enabled = false;
 
             StringBuilder sb = new StringBuilder();
-            sb.Append(this.m_pt_splr.Count.ToString());
+            sb.Append(this.piece_list.Count.ToString());
             sb.AppendLine("ピース");
-            sb.Append(this.mt_pce_table.Count.ToString());
+            sb.Append(this.piece_groups.Count.ToString());
             sb.AppendLine("種類");
             sb.Append("合計");
-            sb.Append(this.m_pt_splr.TotalPriority.ToString());
+            sb.Append(this.piece_list.TotalPriority.ToString());
             sb.AppendLine("mm");
 
             this.RitchTextBox_Clipboad.Text = sb.ToString();
@@ -937,12 +937,12 @@ namespace Evolution
         {
 
             StringBuilder sb2 = new StringBuilder();
-            sb2.Append(this.md_pce_table.Count.ToString());
+            sb2.Append(this.stock_list.Count.ToString());
             sb2.AppendLine(Resources2.Material);
-            sb2.Append(this.md_pt_splr.Count.ToString());
+            sb2.Append(this.stock_species.Count.ToString());
             sb2.AppendLine(Resources2.Item);
             sb2.Append(Resources2.Sum);
-            sb2.Append(this.md_pce_table.TotalLength.ToString());
+            sb2.Append(this.stock_list.TotalLength.ToString());
             sb2.AppendLine(Resources2.Millimeters);
             sb2.AppendLine(Resources2.EndGet);
 
@@ -1144,7 +1144,7 @@ namespace Evolution
                         int length = int.Parse(cells[1]);
                         int count = int.Parse(cells[2]);
                         string label = cells[0];
-                        m_pt_splr.FillWith(length, count, label);
+                        piece_list.FillWith(length, count, label);
                     }
                 }
             }
@@ -1158,7 +1158,7 @@ namespace Evolution
                         string[] cells = lines[n].Split(new char[] { '\t', ';', ':' });
                         int length = int.Parse(cells[0]);
                         int count = int.Parse(cells[1]);
-                        m_pt_splr.FillWith(length, count, Resources2.NullString);
+                        piece_list.FillWith(length, count, Resources2.NullString);
                     }
                 }
             }
@@ -1179,8 +1179,8 @@ namespace Evolution
             }
 
             // Pieces are sorted before grouping. Group_Pieces and the reports rely on this order.
-            m_pt_splr.Sort();
-            m_pt_splr.TrimExcess();
+            piece_list.Sort();
+            piece_list.TrimExcess();
             return true;
         }
 
@@ -1191,7 +1191,7 @@ namespace Evolution
         private bool Read_Materials()
         {
             // Stock left by a read that a box stopped is dropped, so the next read adds it once.
-            md_pce_table.Clear();
+            stock_list.Clear();
             string text = Clipboard.GetText();
             text = text.Replace(",", null);
             text = text.Trim();
@@ -1205,23 +1205,23 @@ namespace Evolution
                     string[] cells = lines[n].Split(new char[] { '\t', ';', ':' });
                     int length = int.Parse(cells[0]);
                     int count = int.Parse(cells[1]);
-                    md_pce_table.AddGenomes(length, count, Token.Bonus);
+                    stock_list.AddGenomes(length, count, Token.Bonus);
                 }
             }
 
-            md_pce_table.Sort();
-            md_pce_table.TrimExcess();
+            stock_list.Sort();
+            stock_list.TrimExcess();
 
             // The counters restart here, so every new material read begins at individual 0 and
             // generation 0.
-            num_of_pce = int.Parse(textBox_ind_num.Text);
+            individual_count = int.Parse(textBox_ind_num.Text);
             generation_depth = int.Parse(textBox_GenDepth.Text);
-            pce_state_index = 0;
+            individual_index = 0;
             current_age = 0;
 
             // With no individual, no generation or no group released per step there is no search,
             // so the form waits until each of these boxes holds 1 or more.
-            if (num_of_pce < 1 || generation_depth < 1 || int.Parse(textBox_Release_Num.Text) < 1)
+            if (individual_count < 1 || generation_depth < 1 || int.Parse(textBox_Release_Num.Text) < 1)
             {
                 return false;
             }
@@ -1230,7 +1230,7 @@ namespace Evolution
             // and never below zero. For example, 12000 mm of stock for 10000 mm of pieces over 4
             // entries gives 500. A multiple of 2 makes it 1000. The value is cast to int for the
             // population.
-            double border = (md_pce_table.TotalLength - m_pt_splr.TotalPriority) / md_pce_table.Count;
+            double border = (stock_list.TotalLength - piece_list.TotalPriority) / stock_list.Count;
             border *= int.Parse(textBox_BorderAvgMultiple.Text);
             if (border < 0d)
             {
@@ -1240,7 +1240,7 @@ namespace Evolution
             // The population size comes from the Gen box and the wild rate from the Wild_Num box.
             // Non-numeric input in these boxes throws here, and the form waits until it is
             // corrected.
-            population = new Population(md_pce_table.Count, num_of_pce, (int)border, float.Parse(textBox_WildNum.Text));
+            population = new Population(stock_list.Count, individual_count, (int)border, float.Parse(textBox_WildNum.Text));
 
             // If there is no licence file or no machine key, the read still succeeds and
             // license_key keeps its previous value.
@@ -1279,22 +1279,22 @@ namespace Evolution
 
         private void Group_Pieces()
         {
-            m_pt_splr.ForEach(delegate(Token token)
+            piece_list.ForEach(delegate(Token token)
             {
-                mt_pce_table.AddToken(token);
+                piece_groups.AddToken(token);
             });
-            mt_pce_table.Sort();
-            mt_pce_table.TrimExcess();
+            piece_groups.Sort();
+            piece_groups.TrimExcess();
         }
 
         private void Assign_Species()
         {
-            md_pce_table.ForEach(delegate(Genome genome)
+            stock_list.ForEach(delegate(Genome genome)
             {
-                md_pt_splr.Assign(genome);
+                stock_species.Assign(genome);
             });
-            md_pt_splr.Sort();
-            md_pt_splr.TrimExcess();
+            stock_species.Sort();
+            stock_species.TrimExcess();
         }
 
         private Sequence Build_Sequence()
@@ -1302,8 +1302,8 @@ namespace Evolution
             Sequence layout = new Sequence();
             // SortAll runs before building, so the layout reflects the current genome order.
             // Priority records the generation it came from.
-            md_pce_table.SortAll();
-            layout.Build(md_pce_table, m_pt_splr);
+            stock_list.SortAll();
+            layout.Build(stock_list, piece_list);
             layout.Priority = current_age;
             return layout;
         }
@@ -1350,21 +1350,21 @@ namespace Evolution
 
             // Yield is Remainder divided by the total stock length, as a percentage capped at 100.
             // Its text is cut to 5 characters, so 87.6543 shows as "87.65".
-            double sukuriyoi = (double)layout.Remainder / md_pce_table.TotalLength;
+            double yield_rate = (double)layout.Remainder / stock_list.TotalLength;
 
-            sukuriyoi = sukuriyoi * 100;
+            yield_rate = yield_rate * 100;
 
-            if (sukuriyoi > 100) { sukuriyoi = 100; }
+            if (yield_rate > 100) { yield_rate = 100; }
 
             String str2 = Resources2.NullString;
-            if (5 < sukuriyoi.ToString().Length)
+            if (5 < yield_rate.ToString().Length)
             {
-                str2 = sukuriyoi.ToString().Substring(0, 5);
+                str2 = yield_rate.ToString().Substring(0, 5);
 
             }
             else
             {
-                str2 = sukuriyoi.ToString();
+                str2 = yield_rate.ToString();
             }
 
             report.Append("歩留=");
@@ -1459,7 +1459,7 @@ namespace Evolution
             return report.ToString();
         }
 
-        private string get_payment_msg(Sequence layout)
+        private string Get_Table_Text(Sequence layout)
         {
             StringBuilder table = new StringBuilder();
             int columnCount;
@@ -1513,8 +1513,8 @@ namespace Evolution
                     // lands in the last column. For example, 3 columns with 1 entry add 6 tabs.
                     if (part.EntryCount < columnCount)
                     {
-                        int ans1 = columnCount - part.EntryCount;
-                        for (int ans2 = 0; ans2 < ans1 * 3; ans2++)
+                        int missing = columnCount - part.EntryCount;
+                        for (int tab = 0; tab < missing * 3; tab++)
                         {
                             table.Append("\t");
                         }
@@ -1567,21 +1567,21 @@ namespace Evolution
                 }
             });
 
-            double sukuriyoi = (double)layout.Remainder / md_pce_table.TotalLength;
+            double yield_rate = (double)layout.Remainder / stock_list.TotalLength;
 
-            sukuriyoi = sukuriyoi * 100;
+            yield_rate = yield_rate * 100;
 
-            if (sukuriyoi > 100) { sukuriyoi = 100; }
+            if (yield_rate > 100) { yield_rate = 100; }
 
             String str2 = Resources2.NullString;
-            if (5 < sukuriyoi.ToString().Length)
+            if (5 < yield_rate.ToString().Length)
             {
-                str2 = sukuriyoi.ToString().Substring(0, 5);
+                str2 = yield_rate.ToString().Substring(0, 5);
 
             }
             else
             {
-                str2 = sukuriyoi.ToString();
+                str2 = yield_rate.ToString();
             }
 
 
@@ -1603,12 +1603,12 @@ namespace Evolution
         private void Start_GA()
         {
             this.first_divided_num = Settings.Default.first_block_num;
-            if (mt_pce_table.Count < first_divided_num)
+            if (piece_groups.Count < first_divided_num)
             {
-                first_divided_num = mt_pce_table.Count;
+                first_divided_num = piece_groups.Count;
             }
 
-            this.current_group_num = mt_pce_table.Count;
+            this.current_group_num = piece_groups.Count;
             this.Is_First_Calc_of_First_DNA = true;
 
             this.num_for_tri = Settings.Default.ans_num;
@@ -1616,24 +1616,24 @@ namespace Evolution
             // In rough mode the step grows so that there are about ten shrink steps at most. For
             // example, 120 groups with a release number of 5 give 120 / 5 = 24, which is over 10,
             // so the step becomes 120 / 10 = 12. Both divisions are integer divisions.
-            if (mt_pce_table.Count / num_for_tri_heavy > 10 && checkBox_Rough.Checked)
+            if (piece_groups.Count / num_for_tri_heavy > 10 && checkBox_Rough.Checked)
             {
-                this.num_for_tri_heavy = mt_pce_table.Count / 10;
+                this.num_for_tri_heavy = piece_groups.Count / 10;
             }
             // The light count limits how many sealed groups one pass may unseal. The loop below
             // stops after the first one anyway.
             this.num_for_tri_light = int.Parse(textBox_Release_Num.Text);
 
-            population.LoadFrom(md_pce_table, pce_state_index);
+            population.LoadFrom(stock_list, individual_index);
 
             start_time = DateTime.Now;
 
-            progressBar_Show();
+            Start_Pass();
         }
 
-        private void progressBar_Show()
+        private void Start_Pass()
         {
-            int n = this.mt_pce_table.Count;
+            int n = this.piece_groups.Count;
             int m = 0;
 
             // On the first pass, the first current_group_num groups are unsealed and the rest stay
@@ -1648,7 +1648,7 @@ namespace Evolution
                         break;
                     }
 
-                    this.mt_pce_table[x].IsSealed = false;
+                    this.piece_groups[x].IsSealed = false;
 
                     count++;
                 }
@@ -1662,16 +1662,16 @@ namespace Evolution
 
                     if (this.num_for_tri_light == m) { break; }
 
-                    if (this.mt_pce_table[xq].IsSealed == true)
+                    if (this.piece_groups[xq].IsSealed == true)
                     {
-                        this.mt_pce_table[xq].IsSealed = false;
+                        this.piece_groups[xq].IsSealed = false;
                         m++;
                         break;
                     }
                 }
 
                 // Genomes are reordered by fitness before every pass except the first.
-                this.md_pce_table.Sort(fitness_comparer);
+                this.stock_list.Sort(fitness_comparer);
             }
 
             // RunWorkerAsync throws if the worker is still busy. Every caller reaches this point
@@ -1686,7 +1686,7 @@ namespace Evolution
         private void backgroundWorker_WorkNest_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
             BackgroundWorker worker = sender as BackgroundWorker;
-            md_pt_splr.Evaluate(md_pce_table, mt_pce_table, worker, e);
+            stock_species.Evaluate(stock_list, piece_groups, worker, e);
         }
 
         private void backgroundWorker_WorkNest_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
@@ -1701,43 +1701,43 @@ namespace Evolution
             // It then starts the next pass, which unseals groups one at a time.
             if (this.Is_First_Calc_of_First_DNA)
             {
-                best_length = this.m_pt_splr.SumUnusedAmount();
+                best_length = this.piece_list.SumUnusedAmount();
 
                 Is_First_Calc_of_First_DNA = false;
 
-                this.progressBar_Show();
+                this.Start_Pass();
                 return;
             }
 
             // Any drop in the unused amount below the best so far counts as progress and triggers
             // another pass. The step ends only when a pass brings no gain and no group is left
             // sealed.
-            if (this.m_pt_splr.SumUnusedAmount() < best_length)
+            if (this.piece_list.SumUnusedAmount() < best_length)
             {
 
-                best_length = this.m_pt_splr.SumUnusedAmount();
-                progressBar_Show();
+                best_length = this.piece_list.SumUnusedAmount();
+                Start_Pass();
 
                 return;
             }
 
-            // While any group is still sealed, progressBar_Show has another group to unseal, so
+            // While any group is still sealed, Start_Pass has another group to unseal, so
             // the search goes on before a result is taken.
-            bool deplicated_job_exists = false;
+            bool sealed_group_exists = false;
 
-            foreach (TokenGroup group in mt_pce_table)
+            foreach (TokenGroup group in piece_groups)
             {
                 if (group.IsSealed)
                 {
-                    deplicated_job_exists = true;
+                    sealed_group_exists = true;
                     break;
                 }
             }
 
-            if (deplicated_job_exists)
+            if (sealed_group_exists)
             {
 
-                progressBar_Show();
+                Start_Pass();
 
                 return;
             }
@@ -1748,10 +1748,10 @@ namespace Evolution
             // step may retry once too.
             if (!threshold_retried)
             {
-                int level = mt_pce_table.LastLevelWithToken();
+                int level = piece_groups.LastLevelWithToken();
                 bool reached = false;
 
-                foreach (Genome genome in md_pce_table)
+                foreach (Genome genome in stock_list)
                 {
                     if (level <= genome.RawFitness())
                     {
@@ -1764,18 +1764,18 @@ namespace Evolution
                 {
                     threshold_retried = true;
 
-                    foreach (Genome scaled in md_pce_table)
+                    foreach (Genome scaled in stock_list)
                     {
                         scaled.IsScaled = false;
                         scaled.Threshold = 0;
                     }
 
-                    foreach (TokenGroup sealed_group in mt_pce_table)
+                    foreach (TokenGroup sealed_group in piece_groups)
                     {
                         sealed_group.IsSealed = false;
                     }
 
-                    progressBar_Show();
+                    Start_Pass();
                     return;
                 }
             }
@@ -1788,7 +1788,7 @@ namespace Evolution
 
             // The best unused amount of this step is kept with the current individual, for use
             // when the population evolves.
-            population[pce_state_index].Values.Add(best_length);
+            population[individual_index].Values.Add(best_length);
 
             // Each finished step shrinks the number of groups searched together by
             // num_for_tri_heavy, never below 1. For example, 23 groups with a step of 5 give 18,
@@ -1803,8 +1803,8 @@ namespace Evolution
                 {
                     current_group_num = 1;
                 }
-                population.LoadFrom(md_pce_table, pce_state_index);
-                progressBar_Show();
+                population.LoadFrom(stock_list, individual_index);
+                Start_Pass();
                 return;
             }
 
@@ -1815,18 +1815,18 @@ namespace Evolution
 
         private void Reset_All_Tokens()
         {
-            m_pt_splr.ForEach(delegate(Token token)
+            piece_list.ForEach(delegate(Token token)
             {
                 token.IsUsed = false;
                 token.IsReserved = false;
             });
 
-            mt_pce_table.ForEach(delegate(TokenGroup group)
+            piece_groups.ForEach(delegate(TokenGroup group)
             {
                 group.IsSealed = true;
             });
 
-            md_pce_table.ForEach(delegate(Genome genome)
+            stock_list.ForEach(delegate(Genome genome)
             {
                 genome.IsLocked = false;
                 genome.Clear();
@@ -1834,9 +1834,9 @@ namespace Evolution
 
             // The genomes' original index order is restored before the population reloads its
             // values into them.
-            md_pce_table.Sort(index_comparer);
+            stock_list.Sort(index_comparer);
 
-            population.LoadFrom(md_pce_table, pce_state_index);
+            population.LoadFrom(stock_list, individual_index);
         }
 
         private void button_Break_Click(object sender, EventArgs e)
@@ -1887,7 +1887,7 @@ namespace Evolution
             StringBuilder csv = new StringBuilder();
             mt_result_table.ForEach(delegate(Sequence layout)
             {
-                csv.Append(this.get_payment_msg(layout));
+                csv.Append(this.Get_Table_Text(layout));
             });
             Clipboard.SetText(csv.ToString());
         }
